@@ -165,13 +165,11 @@ public class Map : MonoBehaviour
 
         }
 
-        GameObject tl, tr, br, bl;
-
         // The corner pieces go one spacing step outside the grid on each side.
-        tl = (GameObject)Instantiate(leftCorner, new Vector3(-1 * distX, 0, -1 * distY), Quaternion.identity);
-        tr = (GameObject)Instantiate(rightCorner, new Vector3(width * distX, 0, height * distY), Quaternion.identity);
-        bl = (GameObject)Instantiate(bottomCorner, new Vector3(-1 * distX, 0, height * distY), Quaternion.identity);
-        br = (GameObject)Instantiate(topCorner, new Vector3(width * distX, 0, -1 * distY), Quaternion.identity);
+        leftCornerInst = (GameObject)Instantiate(leftCorner, new Vector3(-1 * distX, 0, -1 * distY), Quaternion.identity);
+        rightCornerInst = (GameObject)Instantiate(rightCorner, new Vector3(width * distX, 0, height * distY), Quaternion.identity);
+        bottomCornerInst = (GameObject)Instantiate(bottomCorner, new Vector3(-1 * distX, 0, height * distY), Quaternion.identity);
+        topCornerInst = (GameObject)Instantiate(topCorner, new Vector3(width * distX, 0, -1 * distY), Quaternion.identity);
 
     }
 
@@ -220,7 +218,7 @@ public class Map : MonoBehaviour
         {
             if (walls[key].gameObject != null)
             {
-                Destroy(walls[key]);
+                Destroy(walls[key].gameObject);
             }
 
             // Each wall has two keys, so the second key for the same wall is also found and
