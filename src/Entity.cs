@@ -150,7 +150,7 @@ public class Entity : MonoBehaviour {
 				previousPos = pos - direction;
 				// Invoke looks the method up by string, so renaming FinishTeleporting silently
 				// breaks teleport snapping.
-				Invoke ("FinishTeleporting", map.manager.moveTime);
+				Invoke ("FinishTeleporting", map.manager.moveTime + map.manager.timeBeforeMoving);
 				playTeleportSound ();
 			} else {
 				finishedTeleporting = false;
