@@ -46,7 +46,7 @@ public class Entity : MonoBehaviour {
 	}
 
 	public void playCombineSound() {
-		jump.PlayOneShot (combine, 0.7f);
+		GetComponent<AudioSource> ().PlayOneShot (combine, 0.7f);
 	}
 
 	public void playTeleportSound() {

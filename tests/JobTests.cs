@@ -213,6 +213,11 @@ public class JobTests
 
         Assert.StartsWith("dream at 2,2 size 1 crowns 2 ", Assert.Single(walkers));
         Assert.Equal(2, Object.FindObjectsOfType<SuperEntity>().Single().pointValue);
+
+        // Three dreams reach (2,2) on the fifth step: a 2 is made, then merged with the third.
+        game = Play.Load(Play.Level("..!.-.!.-.!.. ..-.-.-.-.-.. --v-o->-v-v-- ..-.-.-.-.-.. --v-o-v-<-v-- ..-.-.-.-.-.. -->->-o-<-<--"));
+        Play.Walk(game, 4);
+        Assert.StartsWith("dream at 2,2 size 1 crowns 3 ", Assert.Single(Play.Walkers(game.Run("wait 1"))));
     }
 
     [Fact]
