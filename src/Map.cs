@@ -548,23 +548,23 @@ public class Map : MonoBehaviour
 
         if (col < 0)
         {
-            return (Tile)nightmareExits[row];
+            return nightmareExits[row];
         }
         else if (col >= width)
         {
-            return (Tile)nightmareEntrances[row];
+            return nightmareEntrances[row];
         }
         else if (row < 0)
         {
-            return (Tile)dreamEntrances[col];
+            return dreamEntrances[col];
         }
         else if (row >= height)
         {
-            return (Tile)dreamExits[col];
+            return dreamExits[col];
         }
         else
         {
-            return (Tile)(map[col, row]);
+            return map[col, row];
         }
     }
 

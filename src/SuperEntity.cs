@@ -14,10 +14,7 @@ public class SuperEntity : Entity
     {
         for (int i = 0; i < pointValue; ++i)
         {
-            
-            
-            GameObject g = (GameObject)Instantiate(crown, transform.position + new Vector3(0, (1.0f) * (yDirFirstCrown + distBetweenCrowns * i), 0)
-                , Quaternion.identity);
+            GameObject g = (GameObject)Instantiate(crown, transform.position + new Vector3(0, yDirFirstCrown + distBetweenCrowns * i, 0), Quaternion.identity);
             g.transform.parent = transform;
         }
     }

@@ -8,8 +8,7 @@ public class Teleporter : NormalTile
     /// </summary>
     public NormalTile FindOtherTeleporter()
     {
-        NormalTile[,] allTiles = map.map;
-        foreach (NormalTile nt in allTiles)
+        foreach (NormalTile nt in map.map)
         {
             if (nt is Teleporter)
             {
