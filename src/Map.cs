@@ -67,7 +67,7 @@ public class Map : MonoBehaviour
 
         // The section cycles 0, then 2 for a row, then 1 for the wall line below it, then 2 again,
         // until five tile rows are read and it moves to 3.
-        int tileType = 0; //0 = top dream entrances, 1 = dream walls, 2 = nightmare + walls + normal tiles, 3 = bottom dream exits
+        int section = 0; //0 = top dream entrances, 1 = dream walls, 2 = nightmare + walls + normal tiles, 3 = bottom dream exits
 
         int curOnLine = 0;
         // Starts at -1 so the first tile line, read right after the entrance line, becomes row 0.
@@ -82,7 +82,7 @@ public class Map : MonoBehaviour
         while (levelCode.Length > 0)
         //first pass make tiles
         {
-            if (tileType == 0)
+            if (section == 0)
             {
                 // Only even positions 2 to 10 hold entries; for example, position 6 gives column
                 // (6-2)/2 = 2.
@@ -92,7 +92,7 @@ public class Map : MonoBehaviour
                 }
             }
 
-            if (tileType == 1)
+            if (section == 1)
             {
                 // add line above tile
                 if (curOnLine == 2 || curOnLine == 4 || curOnLine == 6 || curOnLine == 8 || curOnLine == 10)
@@ -102,7 +102,7 @@ public class Map : MonoBehaviour
                 }
             }
 
-            if (tileType == 2)
+            if (section == 2)
             {
                 if (curOnLine == 0)
                 {
@@ -122,7 +122,7 @@ public class Map : MonoBehaviour
                 }
             }
 
-            if (tileType == 3)
+            if (section == 3)
             {
                 if (curOnLine == 2 || curOnLine == 4 || curOnLine == 6 || curOnLine == 8 || curOnLine == 10)
                 {
@@ -137,11 +137,11 @@ public class Map : MonoBehaviour
             if (curOnLine >= 13)
             {
                 curOnLine = 0;
-                tileType++;
+                section++;
 
                 // Reaching section 2 again means a new tile row starts, so the row count goes up
                 // only here.
-                if (tileType == 2)
+                if (section == 2)
                 {
                     curRow++;
 
@@ -149,12 +149,12 @@ public class Map : MonoBehaviour
                     // another wall line.
                     if (curRow == 5)
                     {
-                        tileType = 3;
+                        section = 3;
                     }
                 }
-                else if (tileType == 3)
+                else if (section == 3)
                 {
-                    tileType = 1;
+                    section = 1;
                 }
 
 

@@ -96,12 +96,12 @@ public abstract class Tile : MonoBehaviour
             allEntities = nightmareNewEntities;
         }
 
-        bool wasThisTileThieving = false;
+        bool merged = false;
 
         // Merges two at a time; three 1-point arrivals make a 2, then a 2+1 = 3.
         while (allEntities.Count > 1)
         {
-            wasThisTileThieving = true;
+            merged = true;
 
             Entity e1 = allEntities[0];
             allEntities.RemoveAt(0);
@@ -118,7 +118,7 @@ public abstract class Tile : MonoBehaviour
             allEntities.Add(newSuper);
         }
 
-        if (wasThisTileThieving)
+        if (merged)
         {
             GameObject mergeParticle = (GameObject)Instantiate(map.manager.combineParticles, transform.position + new Vector3(0, 1.5f, 0), Quaternion.identity);
             Destroy(mergeParticle, map.manager.combineParticlesLifespan);
@@ -137,18 +137,18 @@ public abstract class Tile : MonoBehaviour
 
     public SuperEntity SpawnSuper (Entity e1, Entity e2)
     {
-        SuperEntity superGO;
+        SuperEntity superPrefab;
 
         if (e1.isDream)
         {
-            superGO = map.manager.superDream;
+            superPrefab = map.manager.superDream;
         }
         else
         {
-            superGO = map.manager.superNightmare;
+            superPrefab = map.manager.superNightmare;
         }
 
-        SuperEntity se = (SuperEntity)Instantiate(superGO, Vector3.zero, Quaternion.identity);
+        SuperEntity se = (SuperEntity)Instantiate(superPrefab, Vector3.zero, Quaternion.identity);
         se.gameObject.SetActive(false);
         se.pointValue = e1.pointValue + e2.pointValue;
         se.transform.parent = map.manager.entityParent.transform;
